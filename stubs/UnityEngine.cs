@@ -165,6 +165,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = Shell(original, map);
+            copy.name += "(Clone)";
             copy.transform.SetParent(parent);
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform))
@@ -177,7 +178,7 @@ namespace UnityEngine
 
         static GameObject Shell(GameObject original, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(original.name + "(Clone)") { activeSelf = original.activeSelf };
+            var copy = new GameObject(original.name) { activeSelf = original.activeSelf };
             map[original] = copy;
             map[original.transform] = copy.transform;
             foreach (var c in original.components)
