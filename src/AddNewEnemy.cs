@@ -270,10 +270,10 @@ public class AddNewEnemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills an Enemy from the form. AC, HP, the six ability scores and all four CR fields must
-    /// hold integers or the whole block fails. Speeds and senses default to 0 when blank. Any parse
-    /// error is caught, the Name field shows a hint, and dataSuccess is false; the partly filled
-    /// object is still returned, so callers must check that flag.
+    /// Fills an Enemy from the form. AC, HP, the six ability scores, EXP and Proff must hold
+    /// integers and CR and Gold numbers, or the whole block fails. Speeds and senses default to 0
+    /// when blank. Any parse error is caught, the Name field shows a hint, and dataSuccess is
+    /// false; the partly filled object is still returned, so callers must check that flag.
     /// </summary>
     SaveData.Enemy SetAllData()
     {
@@ -290,9 +290,8 @@ public class AddNewEnemy : MonoBehaviour
             e.CHA = int.Parse(CHA.text);
             e.ClimbSpeed = string.IsNullOrEmpty(ClimbSpeed.text) ? 0 : int.Parse(ClimbSpeed.text);
             e.CON = int.Parse(CON.text);
-            // CR and Gold are float in Enemys.cr but parsed as int here, so "0.5" or "1/4" fails
-            // the parse.
-            e.CR = new Enemys.cr(int.Parse(CR.text), int.Parse(EXP.text), int.Parse(Proff.text), int.Parse(Gold.text));
+            // CR and Gold are float in Enemys.cr, so "0.25" parses; "1/4" still fails the parse.
+            e.CR = new Enemys.cr(float.Parse(CR.text), int.Parse(EXP.text), int.Parse(Proff.text), float.Parse(Gold.text));
             e.Darkvision = string.IsNullOrEmpty(Dark.text) ? 0 : int.Parse(Dark.text);
             e.DEX = int.Parse(DEX.text);
             e.FlySpeed = string.IsNullOrEmpty(FlySpeed.text) ? 0 : int.Parse(FlySpeed.text);

@@ -21,8 +21,7 @@ public class Buttons : MonoBehaviour
     TMP_Text RollOutPut;
 
     /// <summary>
-    /// Because trimming happens at Count &gt;= max, at most MaxRollsToLog - 1 lines stay visible: 5
-    /// with the default 6.
+    /// At most MaxRollsToLog lines stay visible; the oldest is dropped first.
     /// </summary>
     [SerializeField]
     int MaxRollsToLog = 6;
@@ -66,7 +65,7 @@ public class Buttons : MonoBehaviour
     void ShowOutPut()
     {
         Rolls.Add(CurrentRoll);
-        if (Rolls.Count >= MaxRollsToLog)
+        if (Rolls.Count > MaxRollsToLog)
         {
             Rolls.RemoveAt(0);
         }
@@ -85,7 +84,7 @@ public class Buttons : MonoBehaviour
     void ShowOutPut(int roll)
     {
         Rolls.Add(string.Format("Rolled <color=green>{0}</color>\n",roll));
-        if (Rolls.Count >= MaxRollsToLog)
+        if (Rolls.Count > MaxRollsToLog)
         {
             Rolls.RemoveAt(0);
         }

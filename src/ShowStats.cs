@@ -87,8 +87,8 @@ public class ShowStats : MonoBehaviour
                 {
                     Proficiencys.text += string.Format(", {0}", eSaving);
                 }
-                // Appended straight after the last saving throw with no separator.
-                Proficiencys.text += "Skills";
+                // Skills start on a line of their own after the last saving throw.
+                Proficiencys.text += "\nSkills";
                 foreach (Enemys.skills eSkills in ce.Skills)
                 {
                     Proficiencys.text += string.Format(", {0}", eSkills);
@@ -155,7 +155,7 @@ public class ShowStats : MonoBehaviour
                 Resistant.text += string.Format(", {0}", eResDam);
             }
         }
-        // Senses are concatenated with no separator between them when several are above zero.
+        // Senses are separated by a space when several are above zero.
         if (ce.Blindsight == 0 && ce.Darkvision == 0 && ce.Tremorsense == 0 && ce.Truesight == 0)
         {
             Sight.gameObject.SetActive(false);
@@ -166,20 +166,21 @@ public class ShowStats : MonoBehaviour
             Sight.text = "";
             if (ce.Blindsight > 0)
             {
-                Sight.text += string.Format("Blindsight ({0}ft)", ce.Blindsight);
+                Sight.text += string.Format(" Blindsight ({0}ft)", ce.Blindsight);
             }
             if (ce.Darkvision > 0)
             {
-                Sight.text += string.Format("Darkvision ({0}ft)", ce.Darkvision);
+                Sight.text += string.Format(" Darkvision ({0}ft)", ce.Darkvision);
             }
             if (ce.Tremorsense > 0)
             {
-                Sight.text += string.Format("Tremorsense ({0}ft)", ce.Tremorsense);
+                Sight.text += string.Format(" Tremorsense ({0}ft)", ce.Tremorsense);
             }
             if (ce.Truesight > 0)
             {
-                Sight.text += string.Format("Truesight ({0}ft)", ce.Truesight);
+                Sight.text += string.Format(" Truesight ({0}ft)", ce.Truesight);
             }
+            Sight.text = Sight.text.TrimStart();
         }
 
         // TextMeshPro rich text tags give the bold header and italic action type.

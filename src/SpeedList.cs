@@ -87,10 +87,9 @@ public class SpeedList : MonoBehaviour
             Destroy(Target);
             return;
         }
-        // Removing a creature ahead of the current one shifts the current creature down one index,
-        // so CurrentTurn is decremented to stay on it. Creatures with equal initiative are not
-        // adjusted.
-        if (Target.GetComponent<InitCheck>().GetInitiative > AllCreatures[CurrentTurn].GetComponent<InitCheck>().GetInitiative)
+        // Removing a creature at or before the current index shifts the turn down one index, so
+        // the next NextCombat lands on the creature after the one removed.
+        if (AllCreatures.IndexOf(Target) <= CurrentTurn)
             CurrentTurn--;
         Enemies.Remove(Target);
         AllCreatures.Remove(Target);
@@ -103,7 +102,8 @@ public class SpeedList : MonoBehaviour
         {
             // The current creature's turn marker is cleared before the list is discarded so no
             // highlight remains.
-            AllCreatures[CurrentTurn].GetComponent<InitCheck>().ToggleTurn(false);
+            if (CurrentTurn >= 0)
+                AllCreatures[CurrentTurn].GetComponent<InitCheck>().ToggleTurn(false);
             CombatStarted = false;
             EnemyContainer.SetActive(false);
             foreach (GameObject go in Enemies)
@@ -127,6 +127,8 @@ public class SpeedList : MonoBehaviour
             }
             Enemies.Clear();
             EnemyContainer.SetActive(false);
+            // The cleared monsters' XP leaves the pool with them.
+            FindObjectOfType<OptionsPanel>().SetXP = 0;
         }
 
 

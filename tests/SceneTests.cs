@@ -219,3 +219,60 @@ public class ButtonTests : SceneTest
         Assert.Equal("hidden", Screen()["Buttons.Picture"]);
     }
 }
+
+public class MendTests : SceneTest
+{
+    [Fact]
+    public void AFractionalCRAndGoldAreSaved()
+    {
+        Type(Form("Kobold", cr: "0.25"));
+        Type("AddNewEnemy.Gold 0.5", "AddNewEnemy.SaveMonster");
+        var cr = SaveManager.Load().EnemyData.Single().CR;
+        Assert.Equal((0.25f, 0.5f), (cr.Challange, cr.Gold));
+    }
+
+    [Fact]
+    public void SkillsAndSensesAreSeparated()
+    {
+        Type(Form("Naga"));
+        Type("AddNewEnemy.SavingThrows 1", "AddNewEnemy.AddSave", "AddNewEnemy.Skills 16", "AddNewEnemy.AddSkill",
+             "AddNewEnemy.Blind 30", "AddNewEnemy.Dark 60", "AddNewEnemy.SaveMonster");
+        Host.Build();
+        Type("BattleSetUp.OnClick false", "Enemy1.OnClick");
+        Assert.Equal("Saving Throws, Dexterity\\nSkills, Stealth", Screen()["EnemyStatBlock.Proficiencys"]);
+        Assert.Equal("Blindsight (30ft) Darkvision (60ft)", Screen()["EnemyStatBlock.Sight"]);
+    }
+
+    [Fact]
+    public void TheDiceLogKeepsSixRolls()
+    {
+        Type("Buttons.DiceFaces 1");
+        for (int i = 1; i <= 7; i++) Type("Buttons.DiceAmount " + i, "Buttons.RollDice");
+        Assert.Equal(string.Concat(Enumerable.Range(2, 6).Reverse().Select(n => $"Rolled <color=green>{n}</color>\\n")), Screen()["Buttons.RollOutPut"]);
+    }
+
+    [Fact]
+    public void FleeingKeepsTheTurnOnTheRightCreature()
+    {
+        // A monster tied with the current one, ahead of it, flees: the turn passes on to Player2.
+        Type("BattleSetUp.OnClick false", "BattleSetUp.OnClick false", "Player1.Initiative 20", "Enemy1.Initiative 10", "Enemy2.Initiative 10",
+             "Player2.Initiative 5", "SpeedList.StartCombat", "SpeedList.NextCombat", "SpeedList.NextCombat", "Enemy1.OnClick", "OptionsPanel.Flee",
+             "SpeedList.NextCombat");
+        Assert.Equal((Red, Green), (Screen()["Enemy1.BackGround"], Screen()["Player2.BackGround"]));
+
+        // The current and last creature flees: the round wraps and combat can end.
+        Type("SpeedList.EndCombat", "BattleSetUp.OnClick false", "Enemy1.Initiative 1", "SpeedList.StartCombat");
+        for (int i = 0; i < 5; i++) Type("SpeedList.NextCombat");
+        Type("Enemy1.OnClick", "OptionsPanel.Flee", "SpeedList.NextCombat");
+        Assert.Equal(Green, Screen()["Player1.BackGround"]);
+        Type("SpeedList.EndCombat");
+        Assert.Equal(Red, Screen()["Player1.BackGround"]);
+    }
+
+    [Fact]
+    public void EndCombatBeforeCombatEmptiesTheXPPool()
+    {
+        Type("BattleSetUp.OnClick false", "SpeedList.EndCombat");
+        Assert.Equal(0, Pool);
+    }
+}
