@@ -1,4 +1,4 @@
-// A plain stand-in for Unity UI, Unity's events and TextMeshPro: the members the scripts call.
+// A plain stand-in for the Unity engine's UI, events and TextMeshPro: the members the scripts call.
 using System.Collections.Generic;
 using UnityEngine;
 
