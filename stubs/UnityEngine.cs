@@ -82,7 +82,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name)
         {
@@ -168,7 +167,7 @@ namespace UnityEngine
             copy.name += "(Clone)";
             copy.transform.SetParent(parent);
             foreach (var pair in map)
-                if (pair.Key is Component c && !(c is Transform))
+                if (pair.Key is Component c)
                     CopyFields(c, pair.Value, map);
             foreach (var pair in map)
                 if (pair.Value is Component c)
