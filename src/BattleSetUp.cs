@@ -103,6 +103,9 @@ public class BattleSetUp : MonoBehaviour
         // Monsters cannot be added once combat has started.
         if (FindObjectOfType<SpeedList>().GetCombat)
             return;
+        // Nothing to add when the chosen list is empty.
+        if ((isBoss ? Bosses : WorldCreatures).Count == 0)
+            return;
 
         int xp = FindObjectOfType<OptionsPanel>().GetXP;
         GameObject container = FindObjectOfType<SpeedList>().GetEnemyContainer;

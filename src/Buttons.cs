@@ -30,12 +30,17 @@ public class Buttons : MonoBehaviour
     string CurrentRoll;
 
     /// <summary>
-    /// The listener is added on every enable and never removed, so re-enabling this object shows
-    /// each saving-throw roll more than once.
+    /// The listener is added on every enable and removed on disable or destroy, so each
+    /// saving-throw roll shows once.
     /// </summary>
     void OnEnable()
     {
         MathHelp.RollingDice.AddListener(ShowOutPut);
+    }
+
+    void OnDisable()
+    {
+        MathHelp.RollingDice.RemoveListener(ShowOutPut);
     }
 
     public void RollDice()

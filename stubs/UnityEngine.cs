@@ -35,6 +35,7 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
+                if (go.activeInHierarchy) go.Notify("OnDisable");
                 go.transform.SetParent(null);
                 GameObject.roots.Remove(go);
                 go.MarkDestroyed();
@@ -90,7 +91,22 @@ namespace UnityEngine
             roots.Add(this);
         }
 
-        public void SetActive(bool value) => activeSelf = value;
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        // As in Unity, scripts get OnEnable or OnDisable when their object's activity changes.
+        public void SetActive(bool value)
+        {
+            bool was = activeInHierarchy;
+            activeSelf = value;
+            if (was != activeInHierarchy) Notify(value ? "OnEnable" : "OnDisable");
+        }
+
+        internal void Notify(string method)
+        {
+            foreach (var mb in components.OfType<MonoBehaviour>()) mb.Call(method);
+            foreach (var child in transform.children)
+                if (child.gameObject.activeSelf) child.gameObject.Notify(method);
+        }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 

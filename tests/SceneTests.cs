@@ -204,6 +204,13 @@ public class ButtonTests : SceneTest
              "Buttons.DiceFaces", "Buttons.RollDice");
         Assert.Equal("<color=red> Must Assign face value and amount </color>\\nRolled <color=green>3</color>\\nRolled <color=green>5</color>\\n",
             Screen()["Buttons.RollOutPut"]);
+
+        // Hidden and shown again, the panel logs a monster's initiative roll once.
+        var panel = Object.FindObjectOfType<Buttons>().gameObject;
+        panel.SetActive(false);
+        panel.SetActive(true);
+        Type("BattleSetUp.OnClick false");
+        Assert.Equal(4, Regex.Matches(Screen()["Buttons.RollOutPut"], @"\\n").Count);
     }
 
     [Fact]
