@@ -110,8 +110,8 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        // As in Unity: null serialized lists get an empty one, Awake and OnEnable run at once,
-        // Start before the next frame.
+        // As in Unity: null serialized lists get an empty one, Awake runs at once, OnEnable at once
+        // on an active object (else when it is shown), Start before the next frame.
         public Component AddComponent(Type type)
         {
             var c = Attach(type);
@@ -135,7 +135,7 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb)) return;
             mb.Call("Awake");
-            mb.Call("OnEnable");
+            if (mb.gameObject.activeInHierarchy) mb.Call("OnEnable");
             MonoBehaviour.pending.Add(mb);
         }
 
