@@ -32,7 +32,7 @@ public class BattleSetUp : MonoBehaviour
     [SerializeField]
     List<BossFights> WorldCreatures;
 
-    Object[] temp;
+    Object[] enemyAssets;
     [Space(10)]
     [SerializeField]
     GameObject EnemyButtonPrefab, EnemySide;
@@ -70,16 +70,16 @@ public class BattleSetUp : MonoBehaviour
 
         // Every asset under Resources/Enemies is cast to Enemys; an asset of another type gives
         // null and fails on the Boss check.
-        temp = Resources.LoadAll("Enemies");
+        enemyAssets = Resources.LoadAll("Enemies");
 
-        foreach (var item in temp)
+        foreach (var item in enemyAssets)
         {
-            Enemys tempE = item as Enemys;
+            Enemys enemy = item as Enemys;
 
-            if (tempE.Boss)
-                Bosses.Add(new BossFights(tempE.Name, tempE));
+            if (enemy.Boss)
+                Bosses.Add(new BossFights(enemy.Name, enemy));
             else
-                WorldCreatures.Add(new BossFights(tempE.Name, tempE));
+                WorldCreatures.Add(new BossFights(enemy.Name, enemy));
         }
 
         foreach (var item in Bosses)
@@ -110,15 +110,15 @@ public class BattleSetUp : MonoBehaviour
         int xp = FindObjectOfType<OptionsPanel>().GetXP;
         GameObject container = FindObjectOfType<SpeedList>().GetEnemyContainer;
         container.SetActive(true);
-        Enemys tempEnemy = isBoss ? Bosses[BossOptions.value].Creatures : WorldCreatures[WorldOptions.value].Creatures;
+        Enemys enemy = isBoss ? Bosses[BossOptions.value].Creatures : WorldCreatures[WorldOptions.value].Creatures;
 
-        GameObject temp = Instantiate(EnemyButtonPrefab, container.transform);
-        temp.GetComponent<SetEnemy>().SetUp(tempEnemy);
-        FindObjectOfType<SpeedList>().SetEnemies.Add(temp);
+        GameObject enemyButton = Instantiate(EnemyButtonPrefab, container.transform);
+        enemyButton.GetComponent<SetEnemy>().SetUp(enemy);
+        FindObjectOfType<SpeedList>().SetEnemies.Add(enemyButton);
 
         // Each added monster's XP is added to the encounter pool that OptionsPanel later shares
         // out.
-        xp += tempEnemy.CR.XP;
+        xp += enemy.CR.XP;
         FindObjectOfType<OptionsPanel>().SetXP = xp;
     }
 }

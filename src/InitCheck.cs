@@ -36,9 +36,9 @@ public class InitCheck : MonoBehaviour
     {
         get 
         {
-            int temp = 0;
-            int.TryParse(Initiative.text,out temp);
-            return temp;
+            int initiative = 0;
+            int.TryParse(Initiative.text,out initiative);
+            return initiative;
         }
     }
 

@@ -59,75 +59,75 @@ public class OptionsPanel : MonoBehaviour
 
     string GetPlayerLevel()
     {
-        int temp = 1;
+        int playerLevel = 1;
 
         // Thresholds are total XP per character. Example: 900 gives level 3, 899 gives 2. Values
         // from 1 to 299 match no case and keep the default of 1.
         switch (TotalXP)
         {
             case 0:
-                temp = 1;
+                playerLevel = 1;
                 break;
 
             case var i when i >= 300 && i < 900:
-                temp = 2;
+                playerLevel = 2;
                 break;
             case var i when i >= 900 && i < 2700:
-                temp = 3;
+                playerLevel = 3;
                 break;
             case var i when i >= 2700 && i < 6500:
-                temp = 4;
+                playerLevel = 4;
                 break;
             case var i when i >= 6500 && i < 14000:
-                temp = 5;
+                playerLevel = 5;
                 break;
             case var i when i >= 14000 && i < 23000:
-                temp = 6;
+                playerLevel = 6;
                 break;
             case var i when i >= 23000 && i < 34000:
-                temp = 7;
+                playerLevel = 7;
                 break;
             case var i when i >= 34000 && i < 48000:
-                temp = 8;
+                playerLevel = 8;
                 break;
             case var i when i >= 48000 && i < 64000:
-                temp = 9;
+                playerLevel = 9;
                 break;
             case var i when i >= 64000 && i < 85000:
-                temp = 10;
+                playerLevel = 10;
                 break;
             case var i when i >= 85000 && i < 100000:
-                temp = 11;
+                playerLevel = 11;
                 break;
             case var i when i >= 100000 && i < 120000:
-                temp = 12;
+                playerLevel = 12;
                 break;
             case var i when i >= 120000 && i < 140000:
-                temp = 13;
+                playerLevel = 13;
                 break;
             case var i when i >= 140000 && i < 165000:
-                temp = 14;
+                playerLevel = 14;
                 break;
             case var i when i >= 165000 && i < 195000:
-                temp = 15;
+                playerLevel = 15;
                 break;
             case var i when i >= 195000 && i < 225000:
-                temp = 16;
+                playerLevel = 16;
                 break;
             case var i when i >= 225000 && i < 265000:
-                temp = 17;
+                playerLevel = 17;
                 break;
             case var i when i >= 265000 && i < 305000:
-                temp = 18;
+                playerLevel = 18;
                 break;
             case var i when i >= 305000 && i < 355000:
-                temp = 19;
+                playerLevel = 19;
                 break;
             case var i when i >= 355000:
-                temp = 20;
+                playerLevel = 20;
                 break;
         }
 
-        return string.Format("Level\n{0}", temp);
+        return string.Format("Level\n{0}", playerLevel);
     }
 }
