@@ -180,11 +180,11 @@ public class AddNewEnemy : MonoBehaviour
         data = SaveManager.Load();
         if (data == null)
             data = new SaveData();
-        SaveData.Enemy et = SetAllData();
+        SaveData.Enemy enemy = SetAllData();
 
         if (dataSuccess)
         {
-            data.EnemyData.Add(et);
+            data.EnemyData.Add(enemy);
             SaveManager.Save(data);
             ClearOutFeilds();
             // Reset so a later failed parse cannot be mistaken for success.

@@ -9,9 +9,9 @@ public static class MathHelp
     /// Ability modifier. Floor keeps odd scores below 10 rounding down: 9 gives -1, 10 gives 0, 15
     /// gives 2.
     /// </summary>
-    public static int GetMod(int mod)
+    public static int GetMod(int score)
     {
-        return (int)Mathf.Floor((mod - 10) / 2f);
+        return (int)Mathf.Floor((score - 10) / 2f);
     }
     
     public static int SavingThrow(int ability)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SetEnemy : MonoBehaviour
 {
     public int MaxHP;
-    ShowStats sb;
+    ShowStats statBlock;
     public Enemys CurrentEnemy { get; private set; }
     public void SetUp(Enemys enemy)
     {
@@ -14,7 +14,7 @@ public class SetEnemy : MonoBehaviour
         // CurrentEnemy's HP changes.
         MaxHP = enemy.HP;
 
-        sb = GameObject.Find("EnemyStatBlock").GetComponent<ShowStats>();
+        statBlock = GameObject.Find("EnemyStatBlock").GetComponent<ShowStats>();
         GetComponent<InitCheck>().ChangeName(enemy.Name);
         // Initiative is rolled once per setup from DEX through MathHelp.SavingThrow; calling SetUp
         // again rerolls it.
@@ -23,8 +23,8 @@ public class SetEnemy : MonoBehaviour
 
     public void OnClick()
     {
-        // sb is only assigned in SetUp, so SetUp must run before this handler.
-        sb.SetUp(CurrentEnemy);
+        // statBlock is only assigned in SetUp, so SetUp must run before this handler.
+        statBlock.SetUp(CurrentEnemy);
         FindObjectOfType<SpeedList>().SetTarget(gameObject);
         FindObjectOfType<Buttons>().ChangeImage();
     }
